@@ -186,6 +186,7 @@ public class HTT_Home : MonoBehaviour {
 		buttonOma.SetActive(false);
 		buttonApps.SetActive(false);
 		ADControl.getInstance().MiniGameCallBack += onMiniGame;
+		ADControl.getInstance().IconShowCallBack += onIconShow;
 		ADControl.getInstance().HomeButtonCallBack += onHomeButton;
 	}
 	
