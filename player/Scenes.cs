@@ -167,7 +167,7 @@ public static class Scenes
         area.contentContainer = script.content;
         for (int i = 1; i <= 23; i++)
         {
-            Sprite(Button("hook" + i, script.content.transform, 0f, 0f, map, "onClickAn").gameObject, "kna" + i);
+            Button("hook" + i, script.content.transform, 0f, 0f, map, "onClickAn").GetComponent<tk2dSprite>().SetSprite("kna" + i);
         }
     }
 

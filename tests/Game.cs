@@ -105,11 +105,12 @@ public static class Game
         Play("down " + button, "mouse " + onto, "up " + button, "wait 0.3");
     }
 
-    /// <summary>Puts every right piece of level n into its slot, category by category.</summary>
-    public static void Complete(int n)
+    /// <summary>Puts the right pieces of level n into their slots, category by category: all of
+    /// them, or those of the parts named.</summary>
+    public static void Complete(int n, params string[] parts)
     {
         string animal = "kna" + n + "(Clone)/";
-        foreach (string part in Art.Parts.Where(p => Art.Has(n, p)))
+        foreach (string part in Art.Parts.Where(p => Art.Has(n, p) && (parts.Length == 0 || parts.Contains(p))))
         {
             Play("click panelUp/banLeft/" + part, "wait 0.3");
             if (part == "face" || part == "body" || part == "tail")

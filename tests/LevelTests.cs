@@ -108,7 +108,10 @@ public class LevelTests
         Game.ToLevel(2);
         string wrong = Game.Picker().First(p => p != "kna2_face");
         Game.Drop(Game.Button(wrong), "kna2(Clone)/face");
-        Game.Complete(2);
+        Game.Complete(2, "body", "ear", "hand", "leg", "tail");
+        Assert.Null(Game.Find("PanelResult(Clone)"));
+        Assert.NotNull(Game.Find(wrong));
+        Game.Complete(2, "face");
         Assert.NotNull(Game.Find("PanelResult(Clone)"));
         Assert.Null(Game.Find(wrong));
     }
