@@ -122,13 +122,11 @@ public static class Player
         tk2dUIItem item = go.GetComponent<tk2dUIItem>();
         if (item != null)
         {
-            if (how == "click") item.Click();
-            else if (how == "down") item.Down();
-            else item.Up();
+            Deliver(how == "click" ? item.Click : how == "down" ? item.Down : item.Up);
         }
         else if (go.GetComponent<tk2dButton>() != null && how == "click")
         {
-            go.GetComponent<tk2dButton>().Press();
+            Deliver(go.GetComponent<tk2dButton>().Press);
         }
         else
         {
@@ -143,20 +141,34 @@ public static class Player
         switch (w[1])
         {
             case "rest":
-                ad.PanelRestShow();
+                Deliver(ad.PanelRestShow);
                 break;
             case "minigame":
-                ad.MiniGame(w[2]);
+                Deliver(() => ad.MiniGame(w[2]));
                 break;
             case "button":
-                bool icon = w[2] == "leftBottom";
-                ad.HomeButton(w[2], icon ? new object[] { Icon(w[3], w[3]) } : new object[] { w[3] });
+                object[] obs = { w[2] == "leftBottom" ? Icon(w[3], w[3]) : w[3] };
+                Deliver(() => ad.HomeButton(w[2], obs));
                 break;
             case "icon":
-                ad.IconShow(Icon(w[2], w[3]));
+                Sprite icon = Icon(w[2], w[3]);
+                Deliver(() => ad.IconShow(icon));
                 break;
             default:
                 throw new FormatException();
+        }
+    }
+
+    /// <summary>A script's exception is printed, as Unity's console would, and the run goes on.</summary>
+    static void Deliver(Action call)
+    {
+        try
+        {
+            call();
+        }
+        catch (Exception e)
+        {
+            Engine.Report(e);
         }
     }
 

@@ -37,6 +37,13 @@ public static class Scenes
         return s;
     }
 
+    static GameObject Backdrop(string name, Transform parent)
+    {
+        GameObject bg = Make(name, parent);
+        Sprite(bg, "bg");
+        return bg;
+    }
+
     static tk2dSpriteAnimator Animator(GameObject go, string defaultClip)
     {
         tk2dSpriteAnimator a = go.AddComponent<tk2dSpriteAnimator>();
@@ -100,7 +107,7 @@ public static class Scenes
     {
         GameObject root = Make("PanelExit");
         PanelExit exit = root.AddComponent<PanelExit>();
-        Sprite(Make("bg", root.transform), "bg");
+        Backdrop("bg", root.transform);
         exit.title = Sprite(Make("title", root.transform, 0f, 1f), "tuichu");
         exit.buttonClose = Button("close", root.transform, -1.5f, -1f, root, "onClose");
         Button("quit", root.transform, 1.5f, -1f, root, "onQuit");
@@ -113,8 +120,7 @@ public static class Scenes
         GameObject home = Make("HTT_Home");
         HTT_Home script = home.AddComponent<HTT_Home>();
         script.panelExitInstantiate = PanelExitPrefab();
-        script.bg = Make("bg", home.transform);
-        Sprite(script.bg, "bg");
+        script.bg = Backdrop("bg", home.transform);
         script.buttonStart = Button("buttonStart", home.transform, 0f, -2f, home, "onStart");
         script.buttonStart.AddComponent<BoxCollider>();
         GameObject video = Make("video");
@@ -156,8 +162,7 @@ public static class Scenes
         loading.AddComponent<PanelLoading>();
         Sprite(loading, "cover");
         script.panelLoadingInstantiate = Engine.Prefab(loading);
-        script.bg = Make("bg", map.transform);
-        Sprite(script.bg, "bg");
+        script.bg = Backdrop("bg", map.transform);
         script.buttonBack = Button("buttonBack", map.transform, -5.8f, 3f, map, "onButtonBack");
         script.panelScroll = Make("panelScroll", map.transform);
         tk2dUIItem background = script.panelScroll.AddComponent<tk2dUIItem>();
@@ -210,8 +215,7 @@ public static class Scenes
         GameObject root = Make("PanelResult");
         PanelResult result = root.AddComponent<PanelResult>();
         result.panelExitInstantiate = PanelExitPrefab();
-        result.bg = Make("bg", root.transform);
-        Sprite(result.bg, "bg");
+        result.bg = Backdrop("bg", root.transform);
         result.down = Make("down", root.transform, 0f, -0.5f, 0.8f);
         result.content = Make("content", result.down.transform);
         result.ans = new GameObject[23];
@@ -240,9 +244,8 @@ public static class Scenes
         GameObject game = Make("PanelGame");
         PanelGame script = game.AddComponent<PanelGame>();
         script.panelExitInstantiate = PanelExitPrefab();
-        script.bg = Make("bg", game.transform);
-        Sprite(script.bg, "bg");
-        Sprite(Make("bg2", game.transform), "bg");
+        script.bg = Backdrop("bg", game.transform);
+        Backdrop("bg2", game.transform);
         script.animalPos = Make("animalPos", game.transform, 0.5f, 0.6f);
         script.animalPiece = Enumerable.Range(1, 23).Select(AnimalPrefab).ToArray();
         Button("buttonBack", game.transform, -5.8f, 3f, game, "onButtonBack");

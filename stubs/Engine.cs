@@ -54,7 +54,7 @@ namespace Stubs
         }
 
         /// <summary>A script's exception is printed, as Unity's console would, and the frame goes on.</summary>
-        internal static void Report(Exception e)
+        public static void Report(Exception e)
         {
             if (e is TargetInvocationException && e.InnerException != null)
             {
@@ -141,7 +141,7 @@ namespace Stubs
             }
             foreach (MonoBehaviour b in Behaviours())
             {
-                Call(b, "OnLevelWasLoaded", sceneNames.IndexOf(name));
+                Call(b, "OnLevelWasLoaded", sceneNames.IndexOf(name), true);
             }
         }
 
@@ -251,7 +251,7 @@ namespace Stubs
         }
 
         /// <summary>Calls a script's method of any visibility, with the argument where it takes one.</summary>
-        internal static bool Call(MonoBehaviour b, string method, object arg = null, bool hasArg = true)
+        internal static bool Call(MonoBehaviour b, string method, object arg = null, bool hasArg = false)
         {
             MethodInfo withArg = null;
             MethodInfo without = null;

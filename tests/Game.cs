@@ -10,9 +10,10 @@ using Xunit;
 public static class Game
 {
     public static StringWriter Log;
+    static readonly string sceneKey = Scenes.SoundKey;
 
     /// <summary>As a new start of the app: the scripts' static state is back to its first values.</summary>
-    public static void Start(bool deleteData = false, string key = "knaSoundKey", bool keepPrefs = false)
+    public static void Start(bool deleteData = false, string key = null, bool keepPrefs = false)
     {
         Engine.Reset();
         Engine.PrefsPath = Path.Combine(Path.GetTempPath(), "kna-tests-prefs.txt");
@@ -27,7 +28,7 @@ public static class Game
         HTT_Home.isMovie = false;
         LockScreen.getInstance().unlockAll();
         keyMonitor.getInstance().CurrentReceiver = null;
-        Scenes.SoundKey = key;
+        Scenes.SoundKey = key ?? sceneKey;
         Scenes.DeleteData = deleteData;
         Scenes.Register();
         Engine.Load("loading");
