@@ -21,7 +21,7 @@ public class PanelExit : MonoBehaviour {
 	}
 
 	void onKeyCode(KeyCode kc){
-		if(buttonClose.activeSelf){
+		if((kc == KeyCode.A || kc == KeyCode.Escape) && buttonClose.activeSelf){
 			onClose();
 		}
 	}

@@ -15,12 +15,12 @@ namespace Stubs
     {
         public static TextWriter Output = Console.Out;
         public static float DeltaTime = 1f / 30f;
-        public static float Time;
+        internal static float Time;
         public static string Scene;
         public static bool QuitRequested;
         public static string PrefsPath = "PlayerPrefs.txt";
         public static Vector3 MousePosition;
-        public static readonly System.Random Random = new System.Random();
+        internal static readonly System.Random Random = new System.Random();
 
         static readonly List<string> sceneNames = new List<string>();
         static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>();

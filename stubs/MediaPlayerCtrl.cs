@@ -13,7 +13,7 @@ public class MediaPlayerCtrl : MonoBehaviour
     public event VideoReady OnReady;
     public event VideoFirstFrameReady OnVideoFirstFrameReady;
 
-    public float length = 1f;
+    const float length = 1f;
     string file;
     bool loaded;
     bool playing;
