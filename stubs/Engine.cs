@@ -27,6 +27,7 @@ namespace Stubs
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
         static readonly List<Routine> routines = new List<Routine>();
+        static readonly Dictionary<(Type, string), MethodInfo[]> methods = new Dictionary<(Type, string), MethodInfo[]>();
         static readonly List<(Object target, float at)> destroyLater = new List<(Object, float)>();
         static string pendingScene;
         static bool building;
@@ -36,7 +37,6 @@ namespace Stubs
             public MonoBehaviour owner;
             public IEnumerator body;
             public float waitUntil;
-            public WWW www;
         }
 
         public static void AddScene(string name, Action build)
@@ -171,7 +171,7 @@ namespace Stubs
                 {
                     routines.Remove(r);
                 }
-                else if (Time >= r.waitUntil && (r.www == null || r.www.isDone) && !Step(r))
+                else if (Time >= r.waitUntil && !Step(r))
                 {
                     routines.Remove(r);
                 }
@@ -253,27 +253,15 @@ namespace Stubs
         /// <summary>Calls a script's method of any visibility, with the argument where it takes one.</summary>
         internal static bool Call(MonoBehaviour b, string method, object arg = null, bool hasArg = false)
         {
-            MethodInfo withArg = null;
-            MethodInfo without = null;
-            for (Type t = b.GetType(); t != null; t = t.BaseType)
+            MethodInfo[] named;
+            if (!methods.TryGetValue((b.GetType(), method), out named))
             {
-                foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    if (m.Name != method)
-                    {
-                        continue;
-                    }
-                    ParameterInfo[] ps = m.GetParameters();
-                    if (ps.Length == 0 && without == null)
-                    {
-                        without = m;
-                    }
-                    else if (ps.Length == 1 && withArg == null && hasArg && (arg == null || ps[0].ParameterType.IsInstanceOfType(arg)))
-                    {
-                        withArg = m;
-                    }
-                }
+                named = Hierarchy(b.GetType()).SelectMany(t => t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    .Where(m => m.Name == method && m.GetParameters().Length <= 1).ToArray();
+                methods[(b.GetType(), method)] = named;
             }
+            MethodInfo without = named.FirstOrDefault(m => m.GetParameters().Length == 0);
+            MethodInfo withArg = !hasArg ? null : named.FirstOrDefault(m => m.GetParameters().Length == 1 && (arg == null || m.GetParameters()[0].ParameterType.IsInstanceOfType(arg)));
             MethodInfo found = withArg ?? without;
             if (found == null)
             {
@@ -292,6 +280,14 @@ namespace Stubs
                 Report(e);
             }
             return true;
+        }
+
+        static IEnumerable<Type> Hierarchy(Type type)
+        {
+            for (Type t = type; t != null; t = t.BaseType)
+            {
+                yield return t;
+            }
         }
 
         internal static void StartRoutine(MonoBehaviour owner, IEnumerator body)
@@ -317,7 +313,6 @@ namespace Stubs
                 Report(e);
                 return false;
             }
-            r.www = r.body.Current as WWW;
             WaitForSeconds wait = r.body.Current as WaitForSeconds;
             r.waitUntil = Time + (wait == null ? DeltaTime / 2 : wait.seconds);
             return true;

@@ -22,24 +22,17 @@ public class tk2dBaseSprite : MonoBehaviour, IDrawn
     public int spriteId;
     public Color color = Color.white;
     public Vector3 scale = Vector3.one;
-    int sortingOrder;
 
     public tk2dSpriteDefinition CurrentSprite
     {
         get { return Collection.spriteDefinitions[spriteId]; }
     }
 
+    /// <summary>The sorting order of the renderer beside it.</summary>
     public int SortingOrder
     {
-        get { return GetComponent<Renderer>() == null ? sortingOrder : GetComponent<Renderer>().sortingOrder; }
-        set
-        {
-            sortingOrder = value;
-            if (GetComponent<Renderer>() != null)
-            {
-                GetComponent<Renderer>().sortingOrder = value;
-            }
-        }
+        get { return GetComponent<Renderer>().sortingOrder; }
+        set { GetComponent<Renderer>().sortingOrder = value; }
     }
 
     Vector3 IDrawn.drawnSize
