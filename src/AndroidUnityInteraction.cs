@@ -23,7 +23,7 @@ public class AndroidUnityInteraction : MonoBehaviour
         string url = string.Empty;
         if (Application.systemLanguage.Equals(SystemLanguage.Chinese) || Application.systemLanguage.Equals(SystemLanguage.ChineseSimplified) || Application.systemLanguage.Equals(SystemLanguage.ChineseTraditional))
         {
-            if (Application.platform == RuntimePlatform.IPhonePlayer)
+            if (Application.platform == RuntimePlatform.IPhonePlayer || Application.platform == RuntimePlatform.Android)
             {
                 url = Application.streamingAssetsPath + "/sytatraFiles/soundCommonB.sytatra";
             }
@@ -32,7 +32,7 @@ public class AndroidUnityInteraction : MonoBehaviour
                 url = "file://" + Application.streamingAssetsPath + "/sytatraFiles/soundCommonB.sytatra";
             }
         }
-        else if (Application.platform == RuntimePlatform.IPhonePlayer)
+        else if (Application.platform == RuntimePlatform.IPhonePlayer || Application.platform == RuntimePlatform.Android)
         {
             url = Application.streamingAssetsPath + "/sytatraFiles/soundCommonB.sytatra";
         }
@@ -51,6 +51,7 @@ public class AndroidUnityInteraction : MonoBehaviour
             yield return bundle;
         }
         byte[] data = bundle.bytes;
+        bundle.Dispose();
         // The bundle bytes must be XORed with the key before AssetBundle can parse them.
         byte[] decryptedData = this.Decryption(data);
         data = null;

@@ -81,10 +81,10 @@ public class ItselfAudio : MonoBehaviour
 
     public void receiveButton(string t)
     {
-        AudioSource audio = base.gameObject.AddComponent<AudioSource>();
         // Only "nor" maps to a clip.
         if (t.Equals("nor"))
         {
+            AudioSource audio = base.gameObject.AddComponent<AudioSource>();
             audio.clip = this.acButtonNormal;
             audio.Play();
             base.StartCoroutine(this.waitToDestroy(audio));

@@ -278,15 +278,15 @@ public class PanelDown : MonoBehaviour {
 		Vector3 mousePos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 		mousePos.z = 0;
 		GameObject go = (GameObject)Instantiate(itemInstantiate);
+		Transform spriteTransform = item.transform.Find("pic");
+		string spriteName = spriteTransform.gameObject.GetComponent<tk2dSprite>().CurrentSprite.name;
+		go.GetComponent<tk2dSprite>().SetSprite(spriteName+" 1");
 		// Offsets the spawned piece by a third of its scaled width, and v2 keeps that offset while
 		// dragging.
 		float length = go.GetComponent<tk2dSprite>().GetComponent<Renderer>().bounds.size.x*animalPiece.getScale()*2f/3f;
 		mousePos += new Vector3(-length/2,0,0);
 		go.transform.position = mousePos;
 		Vector2 v2 = new Vector2(-length/2,0);
-		Transform spriteTransform = item.transform.Find("pic");
-		string spriteName = spriteTransform.gameObject.GetComponent<tk2dSprite>().CurrentSprite.name;
-		go.GetComponent<tk2dSprite>().SetSprite(spriteName+" 1");
 		// Paired parts need a side in the name. A mirrored button means the right side: the x
 		// scale is negated and _right is appended unless the name already carries a side.
 		if(spriteName.Contains("ear") || spriteName.Contains("hand") || spriteName.Contains("leg")){

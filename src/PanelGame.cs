@@ -183,6 +183,8 @@ public class PanelGame : MonoBehaviour {
 			float distance = Vector2.Distance(target.transform.position,destGo.transform.position);
 			// A drop counts only within 0.8 units of its slot; farther drops are destroyed.
 			if(distance <= 0.8f){
+				// Another piece may be taken before the move ends, so the callback keeps this one.
+				GameObject target = this.target;
 				target.transform.DOMove(destGo.transform.position,10).SetSpeedBased(true).OnComplete(()=>{
 					AudioManagerScript.getInstance().playPut();
 					target.GetComponent<tk2dSprite>().SortingOrder = destGo.GetComponent<tk2dSprite>().SortingOrder;

@@ -47,7 +47,9 @@ public class PanelUp : MonoBehaviour {
 			isShow = false;
 			banLeft.transform.Find("wheel1").DOLocalRotate(new Vector3(0,0,-360),0.8f,RotateMode.LocalAxisAdd).SetLoops(-1);
 			banLeft.transform.Find("wheel2").DOLocalRotate(new Vector3(0,0,-360),0.8f,RotateMode.LocalAxisAdd).SetLoops(-1);
-			// The infinite wheel loops only stop when the move completes.
+			// The infinite wheel loops only stop when the move completes; a slide still under way
+			// is killed first so that its completion cannot stop the new spin.
+			banLeft.transform.DOKill(false);
 			banLeft.transform.DOLocalMoveX(-5.76f*UIadaptation.getXY().x,7).SetSpeedBased(true).OnComplete(()=>{
 			banLeft.transform.Find("wheel1").DOKill(false);
 			banLeft.transform.Find("wheel2").DOKill(false);
@@ -58,6 +60,7 @@ public class PanelUp : MonoBehaviour {
 			isShow = true;
 			banLeft.transform.Find("wheel1").DOLocalRotate(new Vector3(0,0,360),0.8f,RotateMode.LocalAxisAdd).SetLoops(-1);
 			banLeft.transform.Find("wheel2").DOLocalRotate(new Vector3(0,0,360),0.8f,RotateMode.LocalAxisAdd).SetLoops(-1);
+			banLeft.transform.DOKill(false);
 			banLeft.transform.DOLocalMoveX(-2.63f*UIadaptation.getXY().x,7).SetSpeedBased(true).OnComplete(()=>{
 			banLeft.transform.Find("wheel1").DOKill(false);
 			banLeft.transform.Find("wheel2").DOKill(false);

@@ -21,6 +21,7 @@ namespace UnityEngine
     public enum RuntimePlatform
     {
         IPhonePlayer,
+        Android,
         LinuxPlayer
     }
 
@@ -187,7 +188,12 @@ namespace UnityEngine
             get { return true; }
         }
 
-        public byte[] bytes { get; }
+        public byte[] bytes { get; private set; }
+
+        public void Dispose()
+        {
+            bytes = null;
+        }
     }
 
     /// <summary>Its own plain format: a text line per clip, "name length"; other data is no bundle.</summary>

@@ -61,6 +61,8 @@ public class LevelTests
         Assert.Equal(-2.63f, Game.Find("panelUp/banLeft").transform.localPosition.x, 3);
         Game.Play("click panelUp/buttonShow", "wait 1");
         Assert.Equal(-5.76f, Game.Find("panelUp/banLeft").transform.localPosition.x, 3);
+        Game.Play("click panelUp/buttonShow", "wait 0.05", "click panelUp/buttonShow", "wait 1");
+        Assert.Equal(-5.76f, Game.Find("panelUp/banLeft").transform.localPosition.x, 3);
     }
 
     [Fact]
@@ -81,7 +83,11 @@ public class LevelTests
         Game.Play("down " + face, "mouse 640 700", "up " + face, "wait 0.3");
         Assert.Null(Game.Find("kna4_face"));
         Game.Play("click panelUp/banLeft/ear");
-        Game.Drop(Game.Button("kna4_ear", true), "kna4(Clone)/ear_right");
+        string ear = Game.Button("kna4_ear", true);
+        Game.Play("down " + ear, "mouse 200 200", "wait 0.1");
+        Transform piece = Game.Find("kna4_ear_right").transform;
+        Assert.Equal(pointer.x - piece.GetComponent<Renderer>().bounds.size.x / 3, piece.position.x, 3);
+        Game.Play("mouse kna4(Clone)/ear_right", "up " + ear, "wait 0.3");
         Game.Near(Game.Find("kna4(Clone)/ear_right").transform.position, Game.Find("kna4_ear_right").transform.position);
         Assert.True(Game.Find("kna4_ear_right").transform.localScale.x < 0);
     }
@@ -111,7 +117,9 @@ public class LevelTests
         Game.Complete(2, "body", "ear", "hand", "leg", "tail");
         Assert.Null(Game.Find("PanelResult(Clone)"));
         Assert.NotNull(Game.Find(wrong));
-        Game.Complete(2, "face");
+        Game.Play("click panelUp/banLeft/face", "wait 0.3");
+        string face = Game.Button("kna2_face");
+        Game.Play("down " + face, "mouse kna2(Clone)/face", "up " + face, "down " + Game.Button(Game.Picker().First(p => p != "kna2_face" && p != wrong)), "wait 0.3");
         Assert.NotNull(Game.Find("PanelResult(Clone)"));
         Assert.Null(Game.Find(wrong));
     }
