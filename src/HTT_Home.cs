@@ -23,7 +23,7 @@ public class HTT_Home : MonoBehaviour {
 		// finishes.
 		if(!isMovie){
 			isMovie = true;
-			GameObject videoControlP = Instantiate(videoControlInstantiate) as GameObject;
+			GameObject videoControlP = Instantiate(videoControlInstantiate);
 			if(UIadaptation.IsScreenAbove16_9){
 				// 12.8 by 7.2 fills a 16:9 view; on wider screens only the width is stretched.
 				videoControlP.transform.localScale = new Vector3(12.8f*UIadaptation.ScreenScale_Base16_9,7.2f,1f);
@@ -41,7 +41,7 @@ public class HTT_Home : MonoBehaviour {
 	void onPanelRestShow(){
 		ADControl.getInstance().IsCanShowRest = false;
 		ADControl.getInstance().IsShow = true;
-		GameObject panelExit = Instantiate(panelExitInstantiate) as GameObject;
+		GameObject panelExit = Instantiate(panelExitInstantiate);
 		panelExit.GetComponent<PanelExit>().initDelegate("xiuxi",delegate(string paras){
 			if(paras.Equals("quit")){
 				Destroy(panelExit);
@@ -210,7 +210,7 @@ public class HTT_Home : MonoBehaviour {
 		AudioManagerScript.getInstance().playOMAButton();
 		ADControl.getInstance().IsCanShowRest = false;
 		ADControl.getInstance().IsShow = true;
-		GameObject panelExit = Instantiate(panelExitInstantiate) as GameObject;
+		GameObject panelExit = Instantiate(panelExitInstantiate);
 		// The rest timer resumes only on close; quit ends the app, so it is not turned back on.
 		panelExit.GetComponent<PanelExit>().initDelegate("tuichu",delegate(string paras){
 			ADControl.getInstance().IsShow = false;

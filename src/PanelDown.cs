@@ -277,7 +277,7 @@ public class PanelDown : MonoBehaviour {
 	private void onButtonDown(tk2dUIItem item){
 		Vector3 mousePos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 		mousePos.z = 0;
-		GameObject go = (GameObject)Instantiate(itemInstantiate);
+		GameObject go = Instantiate(itemInstantiate);
 		Transform spriteTransform = item.transform.Find("pic");
 		string spriteName = spriteTransform.gameObject.GetComponent<tk2dSprite>().CurrentSprite.name;
 		go.GetComponent<tk2dSprite>().SetSprite(spriteName+" 1");

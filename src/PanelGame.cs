@@ -48,7 +48,7 @@ public class PanelGame : MonoBehaviour {
 		AudioManagerScript.getInstance().playEffect(3);
 		AudioManagerScript.getInstance().playHaha();
 		ADControl.getInstance().IsCanShowRest = true;
-		ADControl.getInstance().PanelRestShowCallBack += new ADControl.panelRestShow(this.onPanelRestShow);
+		ADControl.getInstance().PanelRestShowCallBack += onPanelRestShow;
 		
 		// 关卡UI的缩放
 		if (UIadaptation.IsScreenAbove16_9) {
@@ -60,7 +60,7 @@ public class PanelGame : MonoBehaviour {
 	void onPanelRestShow(){
 		ADControl.getInstance().IsCanShowRest = false;
 		ADControl.getInstance().IsShow = true;
-		GameObject panelExit = (GameObject)Instantiate(panelExitInstantiate);
+		GameObject panelExit = Instantiate(panelExitInstantiate);
 		panelExit.GetComponent<PanelExit>().initDelegate("xiuxi",delegate(string paras){
 			if (paras.Equals("quit")) {
 				Destroy(panelExit);
@@ -98,13 +98,13 @@ public class PanelGame : MonoBehaviour {
 		if(!isDone){
 			ADControl.getInstance().IsCanShowRest = false;
 			ADControl.getInstance().IsShow = true;
-			GameObject panelExit = (GameObject)Instantiate(panelExitInstantiate);
+			GameObject panelExit = Instantiate(panelExitInstantiate);
 			panelExit.GetComponent<PanelExit>().initDelegate("fanhui",delegate (string paras) {
 				ADControl.getInstance().IsShow = false;
 				if (paras.Equals("close")) {
 					ADControl.getInstance().IsCanShowRest = true;
 				}else if (paras.Equals("quit")) {
-					ADControl.getInstance().PanelRestShowCallBack -= new ADControl.panelRestShow(this.onPanelRestShow);
+					ADControl.getInstance().PanelRestShowCallBack -= onPanelRestShow;
 					
 					AudioManagerScript.getInstance().stopHaha();
 					AudioManagerScript.getInstance().muteEffect();
@@ -150,7 +150,7 @@ public class PanelGame : MonoBehaviour {
     
 	private void init(){
 		// levelNum counts from 1, so prefab index 0 is level 1.
-		GameObject go = (GameObject)Instantiate(animalPiece[Exchange.levelNum-1]);
+		GameObject go = Instantiate(animalPiece[Exchange.levelNum-1]);
 		animalPieceControl = go.GetComponent<AnimalPiece>();
 		// The outline must exist before the panels' setData calls read its slots.
 		panelDown.SendMessage("UIAdjustment",go);
@@ -237,10 +237,10 @@ public class PanelGame : MonoBehaviour {
 			LockScreen.getInstance().lockAll();
 			panelUp.SetActive(false);
 			panelDown.SetActive(false);
-			panelResult = (GameObject)Instantiate(panelResultInstantiate);
+			panelResult = Instantiate(panelResultInstantiate);
 			panelResult.SendMessage("init",animalPieceControl.getAn());
 			// Unsubscribes here as well so that a rest prompt cannot open over the result screen.
-			ADControl.getInstance().PanelRestShowCallBack -= new ADControl.panelRestShow(this.onPanelRestShow);
+			ADControl.getInstance().PanelRestShowCallBack -= onPanelRestShow;
 			currentDone.Clear();
 			// Nulls the collections after completion; any drop that lands later would throw on
 			// them.

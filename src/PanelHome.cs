@@ -90,7 +90,7 @@ public class PanelHome : MonoBehaviour {
 		AudioManagerScript.getInstance().playButton("nor");
 		ADControl.getInstance().IsCanShowRest = false;
 		ADControl.getInstance().IsShow = true;
-		GameObject panelExit = Instantiate(panelExitInstantiate) as GameObject;
+		GameObject panelExit = Instantiate(panelExitInstantiate);
 		panelExit.GetComponent<PanelExit>().initDelegate("tuichu",delegate(string paras){
 			ADControl.getInstance().IsShow = false;
 			

@@ -120,7 +120,7 @@ public class PanelMap : MonoBehaviour {
         currentAnimal = null;
         ADControl.getInstance().IsCanShowRest = false;
 
-        GameObject panLoading = Instantiate(panelLoadingInstantiate) as GameObject;
+        GameObject panLoading = Instantiate(panelLoadingInstantiate);
         // The scene is loaded only when the loading panel reports "close", so it covers the
         // switch.
         panLoading.GetComponent<PanelLoading>().initDelegate((paras) =>{

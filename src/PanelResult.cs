@@ -28,7 +28,7 @@ public class PanelResult : MonoBehaviour {
 	void onPanelRestShow(){
 		ADControl.getInstance().IsCanShowRest = false;
 		ADControl.getInstance().IsShow = true;
-		GameObject panelExit = Instantiate(panelExitInstantiate) as GameObject;
+		GameObject panelExit = Instantiate(panelExitInstantiate);
 		panelExit.GetComponent<PanelExit>().initDelegate("xiuxi",delegate(string paras){
 			if(paras.Equals("quit")){
 				Destroy(panelExit);
@@ -74,12 +74,12 @@ public class PanelResult : MonoBehaviour {
 				// shown in the panel.
 				target.transform.DOScale(ans[i-1].transform.localScale*down.transform.localScale.x,0.5f);
 				target.transform.DOMove(ans[i-1].transform.position,0.5f).SetEase(Ease.Linear).OnComplete(delegate {
-					GameObject txInstantiateP = Instantiate(txInstantiate) as GameObject;	
+					GameObject txInstantiateP = Instantiate(txInstantiate);	
 					txInstantiateP.transform.position = target.transform.position;
 					Destroy(txInstantiateP,0.7f);
 				});
 			}else{
-				GameObject ANInstantiate = Instantiate(AnInstantiate) as GameObject;
+				GameObject ANInstantiate = Instantiate(AnInstantiate);
 				ANInstantiate.transform.parent = content.transform;
 				ANInstantiate.gameObject.name = "kna" + i;  
 				ANInstantiate.transform.localPosition = ans[i-1].transform.localPosition;
