@@ -20,7 +20,7 @@ public class AndroidUnityInteraction : MonoBehaviour
 
     public void loadSoundCommon()
     {
-        string url = string.Empty;
+        string url;
         if (Application.systemLanguage.Equals(SystemLanguage.Chinese) || Application.systemLanguage.Equals(SystemLanguage.ChineseSimplified) || Application.systemLanguage.Equals(SystemLanguage.ChineseTraditional))
         {
             if (Application.platform == RuntimePlatform.IPhonePlayer || Application.platform == RuntimePlatform.Android)
@@ -54,9 +54,7 @@ public class AndroidUnityInteraction : MonoBehaviour
         bundle.Dispose();
         // The bundle bytes must be XORed with the key before AssetBundle can parse them.
         byte[] decryptedData = this.Decryption(data);
-        data = null;
         this.LoadSoundAsset(decryptedData);
-        yield break;
     }
 
     private void LoadSoundAsset(byte[] decryptedData)
@@ -78,8 +76,7 @@ public class AndroidUnityInteraction : MonoBehaviour
         {
             aryResult[i] = data[i];
         }
-        string mSecretStr = Exchange.all2ToB;
-        this.packXor(aryResult, aryResult.Length, mSecretStr);
+        this.packXor(aryResult, aryResult.Length, Exchange.all2ToB);
         return aryResult;
     }
 
@@ -87,9 +84,8 @@ public class AndroidUnityInteraction : MonoBehaviour
     {
         // The key repeats cyclically: with a 3-char key, byte 3 uses key char 0 again. Each char
         // is cast to byte, so only its low 8 bits count.
-        int relLen = _len;
         int xorCount = 0;
-        for (int i = 0; i < relLen; i++)
+        for (int i = 0; i < _len; i++)
         {
             if (xorCount >= _pstr.Length)
             {

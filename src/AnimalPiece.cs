@@ -26,7 +26,7 @@ public class AnimalPiece : MonoBehaviour {
 	void Start () {
 		// Reads the prefab's x scale once so getScale can size dragged pieces to match this
 		// outline.
-		scale = transform.localScale.x*1;
+		scale = transform.localScale.x;
 		transform.localScale = new Vector3(scale,scale,1);
 		if(face!=null){
 			face.GetComponent<Renderer>().enabled = false;

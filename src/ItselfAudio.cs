@@ -244,15 +244,15 @@ public class ItselfAudio : MonoBehaviour
         // effects[5..10]. A name that is not found leaves null through the as cast.
         for (int i = 1; i <= 23; i++)
         {
-            this.animals[i - 1] = (bundle.LoadAsset("item" + i.ToString()) as AudioClip);
+            this.animals[i - 1] = bundle.LoadAsset("item" + i) as AudioClip;
         }
         for (int j = 1; j <= 5; j++)
         {
-            this.effects[j - 1] = (bundle.LoadAsset(j.ToString()) as AudioClip);
+            this.effects[j - 1] = bundle.LoadAsset(j.ToString()) as AudioClip;
         }
         for (int k = 6; k <= 11; k++)
         {
-            this.effects[k - 1] = (bundle.LoadAsset("m" + (k - 5).ToString()) as AudioClip);
+            this.effects[k - 1] = bundle.LoadAsset("m" + (k - 5)) as AudioClip;
         }
     }
 
@@ -322,7 +322,6 @@ public class ItselfAudio : MonoBehaviour
         yield return new WaitForSeconds(au.clip.length);
         au.clip = null;
         UnityEngine.Object.Destroy(au);
-        yield break;
     }
 
     private IEnumerator waitToDestroy(AudioSource au, float delay)
@@ -330,7 +329,6 @@ public class ItselfAudio : MonoBehaviour
         yield return new WaitForSeconds(au.clip.length + delay);
         au.clip = null;
         UnityEngine.Object.Destroy(au);
-        yield break;
     }
 
     public AudioSource m_AudioBG;

@@ -244,9 +244,8 @@ public class PanelDown : MonoBehaviour {
 		foreach(KeyValuePair<string,int> pair in dic){
 			index++;
 			Transform gotr = buttons[index-1].transform.Find("pic");
-			string spritename = string.Empty;
 			// Strips the flag suffixes, because the real sprite name has none.
-			spritename = pair.Key.Replace("_flag1",string.Empty);
+			string spritename = pair.Key.Replace("_flag1",string.Empty);
 			spritename = spritename.Replace("_flag2",string.Empty);
 			gotr.GetComponent<tk2dSprite>().SetSprite(spritename);
 			gotr.transform.localScale = new Vector3(1,1,1);

@@ -172,7 +172,7 @@ public class PanelGame : MonoBehaviour {
 			// Names have the form knaN_part or knaN_part_side, so the text after the first
 			// underscore is the slot key in list.
 			string[] names = target.name.Split(new char[]{'_'});
-			string destName = string.Empty;
+			string destName;
 			if(names.Length==2){
 				destName = names[1];
 			}else{

@@ -127,7 +127,6 @@ public class PanelUp : MonoBehaviour {
 	}
 	void onButton (tk2dButton item){ 
 		if(currentButton != null){
-			string tmpAnimalName = currentButton.GetComponent<tk2dSprite>().CurrentSprite.name;
 			currentButton.GetComponent<tk2dSprite>().color = new Color( 0.898039222f, 0.372549027f,  0.294117659f);
 			currentButton.transform.DOLocalMoveX(-1.97f,0.2f);
 		}
