@@ -14,7 +14,7 @@ public class AndroidUnityInteraction : MonoBehaviour
         UnityEngine.Object.DontDestroyOnLoad(this);
         // The tag of go is the XOR key for the sound bundle, so it must be stored before
         // loadSoundCommon runs.
-        Exchange.all2ToB = this.go.tag;
+        Exchange.soundBundleKey = this.go.tag;
         this.loadSoundCommon();
     }
 
@@ -76,22 +76,22 @@ public class AndroidUnityInteraction : MonoBehaviour
         {
             aryResult[i] = data[i];
         }
-        this.packXor(aryResult, aryResult.Length, Exchange.all2ToB);
+        this.packXor(aryResult, aryResult.Length, Exchange.soundBundleKey);
         return aryResult;
     }
 
-    private void packXor(byte[] _data, int _len, string _pstr)
+    private void packXor(byte[] _data, int _len, string _key)
     {
         // The key repeats cyclically: with a 3-char key, byte 3 uses key char 0 again. Each char
         // is cast to byte, so only its low 8 bits count.
         int xorCount = 0;
         for (int i = 0; i < _len; i++)
         {
-            if (xorCount >= _pstr.Length)
+            if (xorCount >= _key.Length)
             {
                 xorCount = 0;
             }
-            _data[i] ^= (byte)_pstr[xorCount++];
+            _data[i] ^= (byte)_key[xorCount++];
         }
     }
 

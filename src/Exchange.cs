@@ -3,7 +3,7 @@
 /// </summary>
 public class Exchange {
 	// The sound bundle's XOR key, taken from the tag of the loading scene's go.
-	public static string all2ToB;
+	public static string soundBundleKey;
 	public static bool isEffect = true;
 	public static bool isBGSound = true;
 	// The chosen animal, 1 to 23.

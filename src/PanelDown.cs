@@ -63,7 +63,7 @@ public class PanelDown : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Every category must have at least six buttons, since refleshItem writes to one button per
+	/// Every category must have at least six buttons, since refreshItem writes to one button per
 	/// entry and each list gets six entries.
 	/// </summary>
 	private void setData(AnimalPiece animalPiece){
@@ -102,7 +102,7 @@ public class PanelDown : MonoBehaviour {
 		if(animalPieceList["leg_left"]!=null){
 			setItemDouble("leg",allSprite,listLeg);
 		}
-		refleshItem("face");
+		refreshItem("face");
 		animalPieceList.Clear();
 		animalPieceList = null;
 	}
@@ -219,11 +219,11 @@ public class PanelDown : MonoBehaviour {
 			currentItemName = itemName;
 			// Stops any content tween that is still running before the buttons are refilled.
 			content.transform.DOKill();
-			refleshItem(itemName);
+			refreshItem(itemName);
 		}
 	}
 	
-	private void refleshItem(string itemName){
+	private void refreshItem(string itemName){
 		int index = 0;
 		Dictionary<string,int> dic;
 		if(itemName.Equals("face")){

@@ -79,12 +79,12 @@ public class PanelResult : MonoBehaviour {
 					Destroy(txInstantiateP,0.7f);
 				});
 			}else{
-				GameObject ANInstantiate = Instantiate(AnInstantiate);
-				ANInstantiate.transform.parent = content.transform;
-				ANInstantiate.gameObject.name = "kna" + i;  
-				ANInstantiate.transform.localPosition = ans[i-1].transform.localPosition;
-				ANInstantiate.transform.localScale = ans[i-1].transform.localScale;
-				ANInstantiate.GetComponent<tk2dSpriteAnimator>().PlayFromFrame("kna"+i,1);
+				GameObject anInstantiateP = Instantiate(AnInstantiate);
+				anInstantiateP.transform.parent = content.transform;
+				anInstantiateP.gameObject.name = "kna" + i;  
+				anInstantiateP.transform.localPosition = ans[i-1].transform.localPosition;
+				anInstantiateP.transform.localScale = ans[i-1].transform.localScale;
+				anInstantiateP.GetComponent<tk2dSpriteAnimator>().PlayFromFrame("kna"+i,1);
 			}
 		}
 
